@@ -18,9 +18,10 @@ namespace CodeGenerator.Tests
       {
         terminal.WaitFor(ShowsMenu);
         terminal.Send("1");
-        string screen = terminal.WaitFor(s => Regex.IsMatch(s, "Ваш код: \\S{19}"));
+        var codeLine = new Regex("Ваш код: (\\S{19})");
+        string screen = terminal.WaitFor(codeLine.IsMatch);
         Assert.Contains("Генератор ключа v1.1", screen);
-        Assert.Contains(Regex.Match(screen, "Ваш код: (\\S{19})").Groups[1].Value, Program._codes);
+        Assert.Contains(codeLine.Match(screen).Groups[1].Value, Program._codes);
       }
     }
 
