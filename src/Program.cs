@@ -96,6 +96,7 @@ namespace CodeGenerator
       Console.ForegroundColor = GetRandomConsoleColor();
       // This draw also moves _previousCode, so the shown code differs from the last animated one.
       Console.WriteLine(GetRandomCode());
+      Console.ResetColor();
     }
 
     private static void DisplayGenerateCodeProcess()

@@ -12,7 +12,7 @@ namespace CodeGenerator.Tests
   public class ProgramTests
   {
     [Fact]
-    public void KeyOneShowsOneOfTheCodesAfterTheMenu()
+    public void KeyOneShowsOneOfTheCodesInAColourThatEndsWithIt()
     {
       using (var terminal = new Terminal())
       {
@@ -22,6 +22,10 @@ namespace CodeGenerator.Tests
         string screen = terminal.WaitFor(codeLine.IsMatch);
         Assert.Contains("Генератор ключа v1.1", screen);
         Assert.Contains(codeLine.Match(screen).Groups[1].Value, Program._codes);
+        // The code's colour must not outlive the program: the shell's next line is in the default one.
+        terminal.Send("2");
+        terminal.WaitFor(s => s.Contains("exit status"));
+        Assert.Matches("\u001b\\[(0|39)?m[^\u001b]*exit status", terminal.Capture(true));
       }
     }
 
@@ -63,9 +67,10 @@ namespace CodeGenerator.Tests
         Tmux("send-keys", "-t", _session, key);
       }
 
-      public string Capture()
+      // With colours, the screen keeps the escape codes that set each character's colour.
+      public string Capture(bool colours = false)
       {
-        return Tmux("capture-pane", "-p", "-t", _session);
+        return colours ? Tmux("capture-pane", "-p", "-e", "-t", _session) : Tmux("capture-pane", "-p", "-t", _session);
       }
 
       // Polls the screen until the condition holds, for at most 30 seconds.
